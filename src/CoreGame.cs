@@ -103,9 +103,8 @@ public class CoreGame : Photon.MonoBehaviour {
         }
 
 		PhotonNetwork.isMessageQueueRunning = true;
-		// kindCompetition still holds its inspector value here, because Start is what reads it
-		// from PlayerPrefs.
-		if(PhotonNetwork.connected == false && kindCompetition == eKindCompetition.ONLINE)
+		// Start is what sets kindCompetition from PlayerPrefs, so the saved kind is read here.
+		if(PhotonNetwork.connected == false && PlayerPrefs.GetString("KindCompetition") == "Online")
 		{
             Application.LoadLevel("MainMenu");
 		}
@@ -370,6 +369,16 @@ public class CoreGame : Photon.MonoBehaviour {
 			
 			case InGameState.PLAYING:
 
+			    // The local player nearest the ball takes the input; the opponent nearest it presses.
+			    if(Ball)
+			    {
+				    lastCandidate = SearchPlayerNearBall(players);
+				    GameObject presser = Ball.owner && Ball.owner.tag == "OponentTeam" ? null : SearchPlayerNearBall(oponents);
+				    foreach (GameObject _go in players) { PutInPlay(_go, _go == lastCandidate, Player.Player_State.CONTROLLING); }
+				    foreach (GameObject _go in oponents) { PutInPlay(_go, _go == presser, Player.Player_State.STOLE_BALL); }
+				    if(lastCandidate && lastCandidate.GetComponent<Player>().GetState() == Player.Player_State.CONTROLLING) { Ball.inputPlayer = lastCandidate; }
+			    }
+
 			    timeToChangeTimeMatch -= Time.deltaTime;
 				if(kindCompetition == eKindCompetition.ONLINE && timeToChangeTimeMatch < 0.0f)
 				{
@@ -606,6 +615,17 @@ public class CoreGame : Photon.MonoBehaviour {
 		}
 		
 		return bestPlayer;
+	}
+
+	void PutInPlay(GameObject _pl, bool chosen, Player.Player_State role)
+	{
+		Player player = _pl.GetComponent<Player>();
+		Player.Player_State current = player.GetState();
+		if(current == Player.Player_State.PREPARE_TO_KICK_OFF || (chosen && current == Player.Player_State.MOVE_AUTOMATIC)
+		   || (!chosen && current == Player.Player_State.STOLE_BALL))
+		{
+			player.SetState(chosen ? role : Player.Player_State.MOVE_AUTOMATIC);
+		}
 	}
 
 	void PutPlayersInCornerArea(List<GameObject> arrayPlayers , Player.TypePlayer type)
