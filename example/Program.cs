@@ -92,7 +92,7 @@ public static class Program
             if (g.GetComponent<Image>() is Image i && i.sprite) s += " sprite " + i.sprite;
             if (g.GetComponent<Renderer>() is Renderer r && r.material?.mainTexture) s += " texture " + r.material.mainTexture;
             if (g.GetComponent<Light>() is Light l) s += " colour " + l.color;
-            if (g.GetComponent<Player>() is Player p) s += " " + p.GetState() + " at " + p.transform.position + " stamina " + p.stamina.ToString("F2") + " kit " + p.GetComponentInChildren<SkinnedMeshRenderer>().materials[1].color;
+            if (g.GetComponent<Player>() is Player p) s += " " + p.type + " " + p.GetState() + " at " + p.transform.position + " stamina " + p.stamina.ToString("F2") + " kit " + p.GetComponentInChildren<SkinnedMeshRenderer>().materials[1].color;
             if (g.GetComponent<GoalKeeper>() is GoalKeeper k) s += " " + k.GetState() + " at " + k.transform.position;
             if (g.GetComponent<Ball>() is Ball b) s += " at " + b.transform.position + (b.owner ? " owner " + b.owner.name : "");
             if (g.GetComponent<CoreGame>() is CoreGame core)

@@ -118,10 +118,12 @@ public class GoalKeeper : MonoBehaviour {
 		ball.GetComponent<Rigidbody>().isKinematic = false;
 		if(nearest)
 		{
+			// The keeper turns to the mate and the ball leaves the hand in front of him.
+			transform.LookAt(new Vector3(nearest.transform.position.x, transform.position.y, nearest.transform.position.z));
+			ball.transform.position = transform.TransformPoint(new Vector3(0, 1.2f, 0.8f));
 			Vector3 to = nearest.transform.position - ball.transform.position;
 			to.y = 0;
 			ball.GetComponent<Rigidbody>().velocity = to.normalized * Mathf.Clamp(to.magnitude * 1.5f, 6.0f, 15.0f) + Vector3.up * 3.0f;
-			transform.LookAt(new Vector3(nearest.transform.position.x, transform.position.y, nearest.transform.position.z));
 		}
 		GetComponent<Animation>().Play("gk_rest");
 	}
