@@ -59,24 +59,33 @@ public static class Program
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    static void Member(string typeAndMember, out Component component, out string member)
+    // TYPE.MEMBER, where MEMBER may go on through the members of what it gives: Ball.owner.name
+    static void Member(string path, out Component component, out string members)
     {
-        int dot = typeAndMember.LastIndexOf('.');
+        int dot = path.IndexOf('.');
         if (dot <= 0) throw new FormatException("TYPE.MEMBER");
-        string type = typeAndMember.Substring(0, dot);
-        member = typeAndMember.Substring(dot + 1);
+        string type = path.Substring(0, dot);
+        members = path.Substring(dot + 1);
         component = Engine.Objects.SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(x => x.GetType().Name == type)
             ?? throw new MissingMemberException("the scene has no " + type);
     }
 
-    static object Invoke(Component c, string member)
+    static object Invoke(object o, string members)
     {
         const BindingFlags Public = BindingFlags.Public | BindingFlags.Instance;
-        if (c.GetType().GetField(member, Public) is FieldInfo f) return f.GetValue(c);
-        if (c.GetType().GetProperty(member, Public) is PropertyInfo p) return p.GetValue(c);
-        MethodInfo m = c.GetType().GetMethod(member, Public, Type.EmptyTypes) ?? throw new MissingMemberException(c.GetType().Name + " has no public " + member);
-        try { return m.Invoke(c, null); }
-        catch (TargetInvocationException e) { Engine.Log(e.InnerException.GetType().Name + " in " + c.GetType().Name + "." + member + ": " + e.InnerException.Message); return null; }
+        foreach (string member in members.Split('.'))
+        {
+            if (o == null) throw new MissingMemberException("null has no " + member);
+            if (o.GetType().GetField(member, Public) is FieldInfo f) o = f.GetValue(o);
+            else if (o.GetType().GetProperty(member, Public) is PropertyInfo p) o = p.GetValue(o);
+            else
+            {
+                MethodInfo m = o.GetType().GetMethod(member, Public, Type.EmptyTypes) ?? throw new MissingMemberException(o.GetType().Name + " has no public " + member);
+                try { o = m.Invoke(o, null); }
+                catch (TargetInvocationException e) { Engine.Log(e.InnerException.GetType().Name + " in " + o.GetType().Name + "." + member + ": " + e.InnerException.Message); return null; }
+            }
+        }
+        return o;
     }
 
     static string Format(object o) => o is System.Collections.IEnumerable e && !(o is string) ? "[" + string.Join(", ", e.Cast<object>()) + "]" : o?.ToString() ?? "null";
