@@ -84,14 +84,18 @@ public class MatchTests
         play.Do("axis Vertical 1", "wait 0.7", "axis Vertical 0");
         Assert.True(striker.transform.position.z > -1);
         Assert.Equal(striker.gameObject, ball.owner);
+        float tired = striker.stamina;
+        Assert.True(tired < 1);
 
         play.Do("key Space down", "wait 0.3", "key Space up");
         Assert.NotEqual(striker.gameObject, ball.owner);
         Assert.True(ball.GetComponent<Rigidbody>().velocity.magnitude > 5);
+        play.Do("wait 2");
+        Assert.True(striker.stamina > tired);
     }
 
     [Fact]
-    public void Without_input_the_computer_takes_the_ball_and_attacks_while_stamina_drains()
+    public void Without_input_the_computer_takes_the_ball_and_attacks_and_the_pass_key_tackles()
     {
         using var play = new Play();
         play.Do("load Match", "wait 4");
@@ -100,6 +104,11 @@ public class MatchTests
         Assert.Equal(Player.Player_State.OPONENT_ATTACK, carrier.GetState());
         Assert.True(carrier.transform.position.z < -2);
         Assert.True(carrier.stamina < 1);
+
+        Player human = play.Find<Ball>().inputPlayer.GetComponent<Player>();
+        play.Do("key Space down", "wait 0.1");
+        Assert.Equal(Player.Player_State.TACKLE, human.GetState());
+        Assert.True(human.GetComponent<Animation>().IsPlaying("tackle"));
     }
 
     [Fact]
