@@ -205,26 +205,26 @@ public static class Scenes
     static void Match()
     {
         playerClips = keeperClips = null;
-        GameObject cam = At("Main Camera", new Vector3(0, 20, -38), 0, "MainCamera");
-        cam.transform.rotation = Quaternion.Euler(30, 0, 0);
+        GameObject cam = At("Main Camera", new Vector3(0, 20, 38), 0, "MainCamera");
+        cam.transform.rotation = Quaternion.Euler(30, 180, 0);
         cam.AddComponent<Camera>();
         AudioSource finalAudio = cam.AddComponent<AudioSource>();
         Canvas(out Transform canvas);
 
         GameObject ball = Ball("Ball");
-        GameObject gk = Keeper("GoalKeeper", -24.5f, 0), gkOpp = Keeper("GoalKeeper_Opponent", 24.5f, 180);
+        GameObject gk = Keeper("GoalKeeper", 24.5f, 180), gkOpp = Keeper("GoalKeeper_Opponent", -24.5f, 0);
         CoreGame core = cam.AddComponent<CoreGame>();
         AudioSource whistle = cam.AddComponent<AudioSource>();
-        Goal local = Goal("GoalLocal", -26, 0, gk, core, whistle), visit = Goal("GoalVisit", 26, 180, gkOpp, core, whistle);
+        Goal local = Goal("GoalLocal", 26, 180, gk, core, whistle), visit = Goal("GoalVisit", -26, 0, gkOpp, core, whistle);
         Wall("Wall_Left", new Vector3(-17, 1, 0), new Vector3(1, 40, 60));
         Wall("Wall_Right", new Vector3(17, 1, 0), new Vector3(1, 40, 60));
         Wall("Wall_Home", new Vector3(0, 1, -28.5f), new Vector3(34, 40, 1));
         Wall("Wall_Away", new Vector3(0, 1, 28.5f), new Vector3(34, 40, 1));
 
-        Vector3[] spots = { new Vector3(0, 0, -3), new Vector3(0, 0, -18), new Vector3(-6, 0, -10), new Vector3(6, 0, -10) };
+        Vector3[] spots = { new Vector3(0, 0, 3), new Vector3(0, 0, 18), new Vector3(6, 0, 10), new Vector3(-6, 0, 10) };
         string[] roles = { "Striker", "Defender", "Middler_L", "Middler_R" };
-        core.playersLocal = spots.Select((p, i) => Player("Home_" + roles[i], "PlayerTeam1", p, 0, true, visit.transform)).ToArray();
-        core.playersVisit = spots.Select((p, i) => Player("Away_" + roles[i], "OponentTeam", new Vector3(-p.x, 0, -p.z), 180, false, local.transform)).ToArray();
+        core.playersLocal = spots.Select((p, i) => Player("Home_" + roles[i], "PlayerTeam1", p, 180, true, visit.transform)).ToArray();
+        core.playersVisit = spots.Select((p, i) => Player("Away_" + roles[i], "OponentTeam", new Vector3(-p.x, 0, -p.z), 0, false, local.transform)).ToArray();
         core.onlinePostionPlayers = spots;
         core.Ball = ball.GetComponent<global::Ball>();
         core.center = Obj("Center").transform;

@@ -369,15 +369,25 @@ public class CoreGame : Photon.MonoBehaviour {
 			
 			case InGameState.PLAYING:
 
-			    // The local player nearest the ball takes the input; the opponent nearest it presses.
-			    if(Ball)
-			    {
-				    lastCandidate = SearchPlayerNearBall(players);
-				    GameObject presser = Ball.owner && Ball.owner.tag == "OponentTeam" ? null : SearchPlayerNearBall(oponents);
-				    foreach (GameObject _go in players) { PutInPlay(_go, _go == lastCandidate, Player.Player_State.CONTROLLING); }
-				    foreach (GameObject _go in oponents) { PutInPlay(_go, _go == presser, Player.Player_State.STOLE_BALL); }
-				    if(lastCandidate && lastCandidate.GetComponent<Player>().GetState() == Player.Player_State.CONTROLLING) { Ball.inputPlayer = lastCandidate; }
-			    }
+				// The local player nearest the ball takes the input; the opponent nearest it presses
+				// while his team hasn't got the ball.
+				if(Ball)
+				{
+					lastCandidate = SearchPlayerNearBall(players);
+					GameObject presser = Ball.owner && Ball.owner.tag == "OponentTeam" ? null : SearchPlayerNearBall(oponents);
+					foreach (GameObject _go in players)
+					{
+						PutInPlay(_go, _go == lastCandidate, Player.Player_State.CONTROLLING);
+					}
+					foreach(GameObject _go in oponents)
+					{
+						PutInPlay(_go, _go == presser, Player.Player_State.STOLE_BALL);
+					}
+					if(lastCandidate && lastCandidate.GetComponent<Player>().GetState() == Player.Player_State.CONTROLLING)
+					{
+						Ball.inputPlayer = lastCandidate;
+					}
+				}
 
 			    timeToChangeTimeMatch -= Time.deltaTime;
 				if(kindCompetition == eKindCompetition.ONLINE && timeToChangeTimeMatch < 0.0f)
@@ -617,6 +627,8 @@ public class CoreGame : Photon.MonoBehaviour {
 		return bestPlayer;
 	}
 
+	// A player still waiting for kick-off comes into play; the chosen one takes the role, and one
+	// that pressed but is no longer chosen goes back to position.
 	void PutInPlay(GameObject _pl, bool chosen, Player.Player_State role)
 	{
 		Player player = _pl.GetComponent<Player>();

@@ -46,9 +46,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target != PhotonTargets.All && target != PhotonTargets.AllBuffered) PhotonNetwork.Sent(this, methodName, parameters);
-        if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient))
-            Invoke(methodName, parameters);
+        bool here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
+        if (!(here && target == PhotonTargets.MasterClient)) PhotonNetwork.Sent(this, methodName, parameters);
+        if (here) Invoke(methodName, parameters);
     }
 
     // The server takes this view's ownership for this client.

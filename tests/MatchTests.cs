@@ -82,16 +82,13 @@ public class MatchTests
         Assert.All(Object.FindObjectsOfType(typeof(Player)).Cast<Player>(), p => Assert.NotEqual(Player.Player_State.PREPARE_TO_KICK_OFF, p.GetState()));
 
         play.Do("axis Vertical 1", "wait 0.7", "axis Vertical 0");
-        Assert.True(striker.transform.position.z > -1);
+        Assert.True(striker.transform.position.z < 1);
         Assert.Equal(striker.gameObject, ball.owner);
-        float tired = striker.stamina;
-        Assert.True(tired < 1);
+        Assert.True(striker.stamina < 1);
 
         play.Do("key Space down", "wait 0.3", "key Space up");
         Assert.NotEqual(striker.gameObject, ball.owner);
-        Assert.True(ball.GetComponent<Rigidbody>().velocity.magnitude > 5);
-        play.Do("wait 2");
-        Assert.True(striker.stamina > tired);
+        Assert.Equal(Player.Player_State.PASSING, striker.GetState());
     }
 
     [Fact]
@@ -102,7 +99,7 @@ public class MatchTests
         Player carrier = play.Find<Ball>().owner.GetComponent<Player>();
         Assert.Equal("OponentTeam", carrier.tag);
         Assert.Equal(Player.Player_State.OPONENT_ATTACK, carrier.GetState());
-        Assert.True(carrier.transform.position.z < -2);
+        Assert.True(carrier.transform.position.z > 2);
         Assert.True(carrier.stamina < 1);
 
         Player human = play.Find<Ball>().inputPlayer.GetComponent<Player>();
@@ -127,16 +124,16 @@ public class MatchTests
         play.Do("load Match", "wait 0.1");
         GameObject keeper = GameObject.FindGameObjectWithTag("GoalKeeper_Opponent");
         Ball ball = play.Find<Ball>();
-        ball.transform.position = keeper.transform.position + new Vector3(0.5f, 0.3f, -3);
-        ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 12);
+        ball.transform.position = keeper.transform.TransformPoint(new Vector3(0.5f, 0.3f, 3));
+        ball.GetComponent<Rigidbody>().velocity = keeper.transform.forward * -12;
         play.Do("wait 0.3");
         Assert.True(keeper.GetComponent<Animation>().IsPlaying("gk_clear_right_down") || keeper.GetComponent<Animation>().IsPlaying("gk_clear_left_down"));
-        Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.z > 0);
         Assert.Equal(0, play.Find<CoreGame>().score_local);
     }
 
     [Fact]
-    public void A_human_goal_scores_for_the_home_side_then_the_keeper_throws_and_play_restarts()
+    public void A_human_goal_scores_for_the_home_side_players_rest_then_the_keeper_throws_and_play_restarts()
     {
         using var play = new Play();
         play.Do(HumanGoal);
@@ -148,12 +145,16 @@ public class MatchTests
         Assert.Equal(Player.Player_State.SAD, Named("Away_Defender").GetState());
         Assert.Equal("1", core.T_Score_Home.text);
 
+        float tired = Named("Home_Striker").stamina;
+        play.Do("wait 2");
+        Assert.True(Named("Home_Striker").stamina > tired);
+
         GoalKeeper keeper = GameObject.FindGameObjectWithTag("GoalKeeper_Opponent").GetComponent<GoalKeeper>();
-        play.Do("wait 4.5");
+        play.Do("wait 2.5");
         Assert.Equal(keeper.gameObject, play.Find<Ball>().owner);
         Assert.Equal(GoalKeeper.GoalKeeper_State.PASS_HAND, keeper.GetState());
         Assert.Equal(CoreGame.InGameState.PLAYING, core.GetState());
-        Assert.Equal(Named("Home_Striker").initialPosition, new Vector3(0, 0, -3));
+        Assert.Equal(new Vector3(0, 0, 3), Named("Home_Striker").initialPosition);
         play.Do("wait 1.6");
         Assert.NotEqual(keeper.gameObject, play.Find<Ball>().owner);
         Assert.False(play.Find<Ball>().GetComponent<Rigidbody>().isKinematic);
@@ -167,10 +168,10 @@ public class MatchTests
         play.Do("load Match", "wait 0.1");
         Ball ball = play.Find<Ball>();
         ball.owner = Named("Away_Striker").gameObject;
-        ball.transform.position = new Vector3(2.5f, 0.2f, -25.5f);
+        ball.transform.position = new Vector3(2.5f, 0.2f, 25.5f);
         play.Do("wait 0.1");
         ball.owner = Named("Away_Striker").gameObject;
-        ball.transform.position = new Vector3(-2.5f, 0.2f, -25.5f);
+        ball.transform.position = new Vector3(-2.5f, 0.2f, 25.5f);
         play.Do("wait 0.1");
         CoreGame core = play.Find<CoreGame>();
         Assert.Equal(0, core.score_local);
