@@ -29,7 +29,6 @@ namespace UnityEngine
         public AnimationClip clip;
         public float speed = 1, time;
         public bool enabled;
-        public float length => clip.length;
         public float normalizedTime { get => time / clip.length; set => time = value * clip.length; }
     }
 
@@ -37,7 +36,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : null;
-        public bool isPlaying => states.Values.Any(s => s.enabled);
 
         public void AddClip(AnimationClip clip, string name) => states[name] = new AnimationState { name = name, clip = clip };
 

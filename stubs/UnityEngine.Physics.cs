@@ -88,7 +88,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Rigidbody rigidbody;
-        public GameObject gameObject => collider.gameObject;
         public ContactPoint[] contacts;
     }
 

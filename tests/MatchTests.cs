@@ -49,10 +49,10 @@ public class MatchTests
         CoreGame core = play.Find<CoreGame>();
         Assert.Equal(CoreGame.LevelOfDifficulty.MEDIUM, core.difficulty);
         Assert.Equal(new Color(1, 220 / 255f, 0), Kit(core.playersLocal[0]));
-        Assert.Equal(new Color(200 / 255f, 0, 20 / 255f), Kit(core.playersVisit[3]));
+        Assert.Equal(new Color(200 / 255f, 0, 20 / 255f), Kit(core.playersVisit[1]));
         Assert.Equal("Brazil 9", core.playersLocal[0].Name);
         Assert.Equal(Player.TypePlayer.ATTACKER, core.playersLocal[0].type);
-        Assert.Equal(Player.TypePlayer.DEFENDER, core.playersVisit[3].type);
+        Assert.Equal(Player.TypePlayer.DEFENDER, core.playersVisit[1].type);
         Assert.Equal(0.97f, core.playersVisit[0].Speed, 3);
     }
 

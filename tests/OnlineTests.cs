@@ -46,7 +46,7 @@ public class OnlineTests
     static void SameColour(Color expected, Player player)
     {
         Color c = player.GetComponentInChildren<SkinnedMeshRenderer>().materials[0].GetColor("_Color");
-        Assert.True(Mathf.Abs(expected.r - c.r) + Mathf.Abs(expected.g - c.g) + Mathf.Abs(expected.b - c.b) < 0.003f, "kit " + c + ", expected " + expected);
+        Assert.True(System.Math.Abs(expected.r - c.r) + System.Math.Abs(expected.g - c.g) + System.Math.Abs(expected.b - c.b) < 0.003f, "kit " + c + ", expected " + expected);
     }
 
     // The networked ball is put just in front of GoalVisit (its local z points into the field), moving into it.
@@ -63,7 +63,7 @@ public class OnlineTests
     }
 
     static void Near(float expected, float actual, float tolerance = 0.1f) =>
-        Assert.True(Mathf.Abs(expected - actual) <= tolerance, "expected " + expected + ", got " + actual);
+        Assert.True(System.Math.Abs(expected - actual) <= tolerance, "expected " + expected + ", got " + actual);
 
     [Fact]
     public void Master_plays_with_four_networked_players_and_the_networked_ball()
