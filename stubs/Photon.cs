@@ -2,7 +2,7 @@
 // Not Photon's code. It holds this one client: `connected` and `isMasterClient` are set by the host
 // (the example's `online`, or a test); Instantiate builds a prefab that the host registered, with a
 // PhotonView that is mine; an RPC runs the marked method here when its targets include this client and
-// prints what it sends to the others. What the server would deliver from the other client
+// prints what it sends to the others (once while it repeats). What the server would deliver from the other client
 // (its objects, its RPCs, its players' positions, its leaving) comes in through the Receive calls
 // and OtherPlayerLeft, which the host or a test makes.
 using System;
@@ -125,8 +125,15 @@ public static class PhotonNetwork
     /// <summary>The other player leaves the room: the scene's scripts are told.</summary>
     public static void OtherPlayerLeft() => Engine.Broadcast("OnPhotonPlayerDisconnected", new PhotonPlayer(2));
 
-    internal static void Sent(PhotonView view, string method, object[] parameters) =>
-        Debug("sends " + method + "(" + string.Join(", ", parameters) + ") of " + view.name + " to the others");
+    static string lastSent;
+
+    // A message that repeats the one sent before it is printed once.
+    internal static void Sent(PhotonView view, string method, object[] parameters)
+    {
+        string message = "sends " + method + "(" + string.Join(", ", parameters) + ") of " + view.name + " to the others";
+        if (message != lastSent) Debug(message);
+        lastSent = message;
+    }
 
     static void Debug(string message) => Engine.Log("[Photon] " + message);
 }
