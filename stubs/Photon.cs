@@ -126,13 +126,15 @@ public static class PhotonNetwork
     public static void OtherPlayerLeft() => Engine.Broadcast("OnPhotonPlayerDisconnected", new PhotonPlayer(2));
 
     static string lastSent;
+    static float lastTime;
 
-    // A message that repeats the one sent before it is printed once.
+    // A message that repeats, frame after frame, the one sent before it is printed once.
     internal static void Sent(PhotonView view, string method, object[] parameters)
     {
         string message = "sends " + method + "(" + string.Join(", ", parameters) + ") of " + view.name + " to the others";
-        if (message != lastSent) Debug(message);
+        if (message != lastSent || Time.time - lastTime > 2 * Engine.FixedStep || Time.time < lastTime) Debug(message);
         lastSent = message;
+        lastTime = Time.time;
     }
 
     static void Debug(string message) => Engine.Log("[Photon] " + message);
