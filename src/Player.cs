@@ -296,7 +296,7 @@ public class Player : Photon.MonoBehaviour {
 		
 		// The head's rest rotation relative to the body is kept so the look-at in LateUpdate can
 		// be applied on top of it.
-		this.initialRotation = transform.rotation * headTransform.rotation;
+		this.initialRotation = Quaternion.Inverse(transform.rotation) * headTransform.rotation;
 	}
 	
 	void _eventPass()

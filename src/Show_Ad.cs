@@ -19,6 +19,8 @@ public class Show_Ad : MonoBehaviour
             Ad.ShowInterstitial();
         }
 
+        // Invoke runs on scaled time, so a pause left by an earlier scene is ended first.
+        Time.timeScale = 1f;
         Invoke("Disable_Now", 0.5f);
     }
 

@@ -140,8 +140,8 @@ public class Store_Script : MonoBehaviour {
         Set_Player_Type();
         // Money is loaded after the Set_ calls; they only read ownership, not money.
         Current_Money = PlayerPrefs.GetInt("Current_Money", 0);
-        // Reset_All clears progress after the screen was built, so the visible state stays stale
-        // until items are browsed again.
+        // Reset_All clears progress after the screen was built, so the shown items stay stale
+        // until browsed again; the money shows 0 at once.
         if(Reset_All)
         {
             Reset_Data();
@@ -158,6 +158,7 @@ public class Store_Script : MonoBehaviour {
 		PlayerPrefs.SetInt ("Is_Purchase_Ball_1", 0);
 		PlayerPrefs.SetInt ("Is_Purchase_Ball_2", 0);
 		PlayerPrefs.SetInt ("Is_Purchase_Ball_3", 0);
+		PlayerPrefs.SetInt ("Is_Purchase_Ball_4", 0);
 
 		PlayerPrefs.SetInt ("Is_Purchase_Team_0", 1);
 		PlayerPrefs.SetInt ("Is_Purchase_Team_1", 0);
@@ -186,6 +187,7 @@ public class Store_Script : MonoBehaviour {
         PlayerPrefs.SetInt("Is_Purchase_All", 0);
         PlayerPrefs.SetInt("Purchase_No_Ads", 0);
         PlayerPrefs.SetInt("Current_Money", 0);
+        Current_Money = 0;
 		PlayerPrefs.Save ();
 	} 
 

@@ -39,6 +39,11 @@ public class MatchTests
         play.Lines.Clear();
         play.Do("pref IsExtraTime 1", "load Match");
         Assert.DoesNotContain("[Ad] interstitial shown", play.Lines);
+
+        Time.timeScale = 0f; // as the end-of-match video prompt leaves it
+        play.Do("load Match", "wait 0.6");
+        Assert.False(play.Find<Show_Ad>().black_panel.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
