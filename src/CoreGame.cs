@@ -107,6 +107,8 @@ public class CoreGame : Photon.MonoBehaviour {
 		if(PhotonNetwork.connected == false && PlayerPrefs.GetString("KindCompetition") == "Online")
 		{
             Application.LoadLevel("MainMenu");
+            // Disabled, Start never runs, so nothing is spawned over the missing connection.
+            enabled = false;
 		}
 
         if (PlayerPrefs.HasKey("LevelOfDifficulty") == false)

@@ -128,6 +128,7 @@ public class OnlineTests
         Assert.Equal("Match", Application.loadedLevelName);
         play.Do("wait 0.02");
         Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.DoesNotContain(play.Lines, l => l.Contains("Instantiate") || l.Contains("Exception"));
     }
 
     [Fact]
