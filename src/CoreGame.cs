@@ -296,9 +296,9 @@ public class CoreGame : Photon.MonoBehaviour {
 	
 	private IEnumerator PlayFinalSound()
     {
-        ((Component)BS).GetComponent<AudioSource>().clip = finalSound;
-        ((Component)BS).GetComponent<AudioSource>().loop = true;
-		((Component)BS).GetComponent<AudioSource>().Play();
+        BS.GetComponent<AudioSource>().clip = finalSound;
+        BS.GetComponent<AudioSource>().loop = true;
+		BS.GetComponent<AudioSource>().Play();
 		
 		yield return null;
 	}
@@ -415,7 +415,7 @@ public class CoreGame : Photon.MonoBehaviour {
 					   kindCompetition == eKindCompetition.ONLINE)
 					{  
                         BS.Stop_Blink();
-                        ((Component)BS).GetComponent<AudioSource>().Stop();
+                        BS.GetComponent<AudioSource>().Stop();
 
                         if (score_local > score_visiting)
                         {
@@ -607,7 +607,7 @@ public class CoreGame : Photon.MonoBehaviour {
 		GameObject bestPlayer = null;
 		// Players 1000 units or more from the ball are never picked. Players marked
 		// temporallyUnselectable are skipped, and null comes back if nobody qualifies.
-		float bestSqrMagnitude = 1000.0f;
+		float bestDistance = 1000.0f;
 		foreach(GameObject _pl in arrayPlayers)
 		{ 
 			if(_pl.GetComponent<Player>().temporallyUnselectable == false)
@@ -618,9 +618,9 @@ public class CoreGame : Photon.MonoBehaviour {
 				float distance = direction.magnitude;
 				
 
-				if(distance < bestSqrMagnitude)
+				if(distance < bestDistance)
 				{
-					bestSqrMagnitude = distance;
+					bestDistance = distance;
 					bestPlayer = _pl;
 				}
 			}
@@ -690,11 +690,9 @@ public class CoreGame : Photon.MonoBehaviour {
 		}
 		
 		
-		Texture tex = new Texture();
-		
 		// number picks the shirt-number texture under Textures/Numbers, which is applied as each
 		// material's detail mask.
-		tex = Resources.Load("Textures/Numbers/" + number) as Texture2D;
+		Texture tex = Resources.Load("Textures/Numbers/" + number) as Texture2D;
 			
 		// Material k gets colour k, so the mesh needs no more materials than the 8-entry colour
 		// array.
@@ -843,9 +841,7 @@ public class CoreGame : Photon.MonoBehaviour {
 		// Index 0 is ignored, which matches the offset LoadTeams uses.
 		if(i != 0)
 		{
-			Texture tex = new Texture();
-
-			tex = Resources.Load("Textures/Numbers/" + skin) as Texture2D;
+			Texture tex = Resources.Load("Textures/Numbers/" + skin) as Texture2D;
 			
 			Material[] materliales = playersLocal[i-1].gameObject.GetComponentInChildren <SkinnedMeshRenderer>().materials;
 			int count = 0;
@@ -887,9 +883,7 @@ public class CoreGame : Photon.MonoBehaviour {
 	{ 
 		if(i != 0)
 		{
-			Texture tex = new Texture();
-			
-			tex = Resources.Load("Textures/Numbers/" + skin) as Texture2D;
+			Texture tex = Resources.Load("Textures/Numbers/" + skin) as Texture2D;
 			
 			Material[] materliales = playersVisit[i - 1].gameObject.GetComponentInChildren <SkinnedMeshRenderer>().materials;
 			
