@@ -72,7 +72,7 @@ public class Player : Photon.MonoBehaviour {
 	const float STAMINA_DIVIDER  = 64f;
 	const float STAMINA_MIN = 0.5f;
 	const float STAMINA_MAX = 1f;
-	const float initialDisplacement = 20f;
+	const float MAX_PASS_SPEED = 20f;
 	
 	public float originalCapsuleHeight;
 
@@ -217,18 +217,18 @@ public class Player : Photon.MonoBehaviour {
 		players = new List<GameObject>(GameObject.FindGameObjectsWithTag("PlayerTeam1"));
 		oponents = new List<GameObject>(GameObject.FindGameObjectsWithTag("OponentTeam"));
 		
-		resetPosition = new Vector3(transform.position.x,transform.position.y, transform.position.z);
+		resetPosition = transform.position;
 			
 		if(gameObject.tag  == "PlayerTeam1")
 		{
-			initialPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-			originalPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+			initialPosition = transform.position;
+			originalPosition = transform.position;
 		}
 		
 		if(gameObject.tag  == "OponentTeam")
 		{
-			initialPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-			originalPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+			initialPosition = transform.position;
+			originalPosition = transform.position;
 		}
 		
 		// Animation speeds are set here once; Update later overwrites the "running" speed every
@@ -318,7 +318,7 @@ public class Player : Photon.MonoBehaviour {
 			
 			Ball.owner = null;
 			
-			GameObject low_player = null;
+			GameObject receiver = null;
 			
 			// 1000 is above any possible Vector3.Angle result (at most 180), so it marks "no
 			// receiver found".
@@ -330,14 +330,14 @@ public class Player : Photon.MonoBehaviour {
 				{
 					if( player != this.gameObject)
 					{
-						Vector3 relativePos = transform.InverseTransformPoint( new Vector3(player.transform.position.x, player.transform.position.y, player.transform.position.z) );
-						float distance = Vector3.Angle(transform.forward,player.transform.position - transform.position);
+						Vector3 relativePos = transform.InverseTransformPoint( player.transform.position );
+						float angle = Vector3.Angle(transform.forward,player.transform.position - transform.position);
 						// A receiver must be in front of the passer (positive local z); among
 						// those, the one nearest the facing direction wins.
-						if(relativePos.z > 0 && distance < min_angle)
+						if(relativePos.z > 0 && angle < min_angle)
 						{
-							min_angle = distance;
-							low_player = player;
+							min_angle = angle;
+							receiver = player;
 						}
 						
 					}
@@ -348,12 +348,12 @@ public class Player : Photon.MonoBehaviour {
 				{
 					if( oponent != this.gameObject )
 					{
-						Vector3 relativePos = transform.InverseTransformPoint(  new Vector3(oponent.transform.position.x, oponent.transform.position.y,oponent.transform.position.z) );
-						float distance = Vector3.Angle(transform.forward,oponent.transform.position - transform.position);
-						if(relativePos.z > 0 && distance < min_angle)
+						Vector3 relativePos = transform.InverseTransformPoint(  oponent.transform.position );
+						float angle = Vector3.Angle(transform.forward,oponent.transform.position - transform.position);
+						if(relativePos.z > 0 && angle < min_angle)
 						{
-							min_angle = distance;
-							low_player = oponent;
+							min_angle = angle;
+							receiver = oponent;
 						}
 						
 					}
@@ -363,27 +363,27 @@ public class Player : Photon.MonoBehaviour {
 			
 			if(min_angle !=  1000)
 			{
-				transform.LookAt(low_player.transform.position);
-				Player company_player = low_player.GetComponent<Player>();
+				transform.LookAt(receiver.transform.position);
+				Player mate = receiver.GetComponent<Player>();
 				
 				// The receiver's state is written directly rather than through SetState, so its
 				// prevState is not updated.
-				company_player.state = Player_State.WAITING_FOR_PASS;
+				mate.state = Player_State.WAITING_FOR_PASS;
 			
-				Ball.inputPlayer = low_player;
+				Ball.inputPlayer = receiver;
 
-				Vector3 destinationPlayer = ( low_player.transform.position - Ball.transform.position).normalized;
+				Vector3 destinationPlayer = ( receiver.transform.position - Ball.transform.position).normalized;
 				
 				// The pass speed grows with distance and is clamped to 10..20. Example: a mate 6
 				// units away gives 15, so the ball gets horizontal speed 15/1.5 = 10 toward him
 				// and vertical speed 15/4 = 3.75.
-				float distanceLenght = (low_player.transform.position - Ball.transform.position).magnitude* 2.5f;
-				distanceLenght = Mathf.Clamp(distanceLenght,10,initialDisplacement);
+				float passSpeed = (receiver.transform.position - Ball.transform.position).magnitude* 2.5f;
+				passSpeed = Mathf.Clamp(passSpeed,10,MAX_PASS_SPEED);
 
-				Ball.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(destinationPlayer.x*distanceLenght/1.5f,distanceLenght/4f, destinationPlayer.z*distanceLenght/1.5f);			
+				Ball.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(destinationPlayer.x*passSpeed/1.5f,passSpeed/4f, destinationPlayer.z*passSpeed/1.5f);			
 				Ball.GetComponent<Rigidbody>().AddTorque(new Vector3(Random.Range(-1000f,1000f), Random.Range(-1000f,1000f), Random.Range(-1000f,1000f)));
 				Ball.isPassing = true;
-				Ball.passingDest = low_player.transform;
+				Ball.passingDest = receiver.transform;
 			}else
 			{
 				// With no one ahead, the ball is kicked straight forward at speed 10 with a slight
@@ -411,7 +411,7 @@ public class Player : Photon.MonoBehaviour {
 				{
 					// barPosition is capped at 63 in OnGUI, so this gives at most 21 and the clamp
 					// keeps it in 10..21. Any bar below 30 gives the minimum of 10.
-					float velocity = (float)barPosition / 3.0f;
+					float velocity = barPosition / 3.0f;
 								
 					velocity = Mathf.Clamp(velocity,10,25);		
 			
@@ -461,20 +461,20 @@ public class Player : Photon.MonoBehaviour {
 	void TurnControlPlayer(Vector3 target)
 	{
 	    // This is a quarter of the angle to the target. It sets the turn rate and also damps
-	    // acceleration. Example: at 90 degrees, distance is 22.5, acceleration is scaled by 0.875,
+	    // acceleration. Example: at 90 degrees, quarterAngle is 22.5, acceleration is scaled by 0.875,
 	    // and the turn rate is 22.5*15 = 337.5 degrees per second.
-	    float distance = Vector3.Angle( (target-transform.position),transform.forward) / 4f;	    
+	    float quarterAngle = Vector3.Angle( (target-transform.position),transform.forward) / 4f;	    
 		// The damping is capped at 50 percent, which a full 180-degree turn reaches: 45/180 =
 		// 0.25, so really at most 25 percent.
-		currentAcceleration *= 1f-Mathf.Clamp(distance/180f, 0, 0.5f);
+		currentAcceleration *= 1f-Mathf.Clamp(quarterAngle/180f, 0, 0.5f);
 			
 		// A positive local x means the target is to the right, so the player turns clockwise.
 		if(transform.InverseTransformPoint(target).x > 0 )
 		{			
-			transform.Rotate (0, distance * Time.deltaTime * 15,0);	
+			transform.Rotate (0, quarterAngle * Time.deltaTime * 15,0);	
 		}else
 		{			
-			transform.Rotate (0, -distance * Time.deltaTime * 15,0);
+			transform.Rotate (0, -quarterAngle * Time.deltaTime * 15,0);
 		}			
 	}
 	
@@ -609,7 +609,7 @@ public class Player : Photon.MonoBehaviour {
 		//check is there is someone is front of you
 		foreach(GameObject player in team_players)
 		{		
-			Vector3 relativePos = transform.InverseTransformPoint(  new Vector3(player.transform.position.x, player.transform.position.y,player.transform.position.z) );
+			Vector3 relativePos = transform.InverseTransformPoint(  player.transform.position );
 				
 			if(relativePos.z > 0 )
 			{
@@ -789,7 +789,7 @@ public class Player : Photon.MonoBehaviour {
 		// The aim point lies on the line from home toward the ball, at maxDistanceFromPosition
 		// from home.
 		Vector3 initialMaxPosition = initialPosition+dist* this.maxDistanceFromPosition;
-		Vector3 forward_direction = new Vector3(initialMaxPosition.x,initialMaxPosition.y,initialMaxPosition.z);
+		Vector3 forward_direction = initialMaxPosition;
 
 		
 		// Far from the ball (over 5) the player heads for that aim point. At 2 to 5 the target is
@@ -797,9 +797,9 @@ public class Player : Photon.MonoBehaviour {
 		// measured as it is.
 		if(distBall > 5)
 		{
-			forward_direction = transform.InverseTransformPoint(new Vector3(initialMaxPosition.x,initialMaxPosition.y,initialMaxPosition.z));
+			forward_direction = transform.InverseTransformPoint(initialMaxPosition);
 		}else if(distBall > 2 && distBall <5){
-			forward_direction = transform.InverseTransformPoint(new Vector3(transform.position.x,transform.position.y,transform.position.z));
+			forward_direction = transform.InverseTransformPoint(transform.position);
 		}
 		
 		//move to the other possition
@@ -854,7 +854,7 @@ public class Player : Photon.MonoBehaviour {
 		// own collider.
 		ray = new Ray(transform.position + capsuleCollider.center+new Vector3(0,0.5f,0)+transform.forward*(radiusCapsule+0.3f),transform.forward);
 		
-		RaycastHit myRayHit =new RaycastHit();
+		RaycastHit myRayHit;
 		
 		if (Physics.Raycast( ray,out myRayHit, distance, 1<<LayerMask.NameToLayer("Default")))
 		{
@@ -871,7 +871,7 @@ public class Player : Photon.MonoBehaviour {
 	}
 	
 	//////////////////////////.....................U P D A T E
-	float timeToChangeOwnerAgain = 2.0f;
+	float timeToChangeOwnerAgain = TIME_TO_CHANGE_OWNER_ALLOWED;
 	
 	//semaforo para que cuando ocurre el cambio de owner en caso de que estemos en el movil no lo detecte como un cambio el owner - desde el que se cambioe
 	const  float TIME_TO_CHANGE_OWNER_ALLOWED = 2.0f;
@@ -995,7 +995,7 @@ public class Player : Photon.MonoBehaviour {
 			currentAcceleration += accelerationValue * Time.deltaTime;			
 			SelectWalkOrPlay(currentAcceleration);
 			
-			Vector3 forward_direction = transform.InverseTransformPoint(new Vector3(initialPosition.x,initialPosition.y,initialPosition.z));
+			Vector3 forward_direction = transform.InverseTransformPoint(initialPosition);
 				
 			TurnControlPlayer(initialPosition);
 			transform.position += transform.forward * 3* Time.deltaTime *	stamina * Speed *currentAcceleration;
@@ -1033,7 +1033,7 @@ public class Player : Photon.MonoBehaviour {
 				this.smoke.Stop();	
 			}
 			
-			transform.LookAt(new Vector3(Ball.GetComponent<Transform>().position.x,transform.position.y, Ball.GetComponent<Transform>().position.z));			
+			transform.LookAt(new Vector3(Ball.transform.position.x,transform.position.y, Ball.transform.position.z));			
 			Reposo ();
 			
 		}else if(state == Player_State.ONE_STEP_BACK)
@@ -1190,9 +1190,9 @@ public class Player : Photon.MonoBehaviour {
 				state =  Player_State.MOVE_AUTOMATIC;
 			}
 			
-			Vector3 distance = transform.InverseTransformPoint(Ball.transform.position);			
+			Vector3 relativePos = transform.InverseTransformPoint(Ball.transform.position);			
 			// The waiting player turns toward the ball at 180 degrees per second.
-			transform.Rotate(distance.x> 0 ? new Vector3(0,180*Time.deltaTime,0):new Vector3(0,-180*Time.deltaTime,0));
+			transform.Rotate(relativePos.x> 0 ? new Vector3(0,180*Time.deltaTime,0):new Vector3(0,-180*Time.deltaTime,0));
 
 			GetComponent<Animation>().Play("rest");		
 		}
@@ -1219,7 +1219,7 @@ public class Player : Photon.MonoBehaviour {
 	//--on collition white the ball
 	void OnCollisionStay(Collision coll) 
 	{			
-		if(coll.collider.transform.gameObject.tag == "Ball" && !this.gameObject.GetComponent<Player>().temporallyUnselectable)
+		if(coll.collider.transform.gameObject.tag == "Ball" && !temporallyUnselectable)
 		{
 
 			if(coreGame.kindCompetition == CoreGame.eKindCompetition.ONLINE)
@@ -1246,13 +1246,13 @@ public class Player : Photon.MonoBehaviour {
 			}
 			
 		
-			Vector3 distance = transform.InverseTransformPoint(Ball.gameObject.transform.position);
+			Vector3 relativePos = transform.InverseTransformPoint(Ball.gameObject.transform.position);
 			
 			if(GetState() != Player_State.WAITING_FOR_PASS)
 			{
 				// The ball is taken only when it is low relative to the player (local y below
 				// 0.55), so high balls pass over.
-				if(distance.y < 0.55)
+				if(relativePos.y < 0.55)
 				{
 					
 					coll.rigidbody.rotation = Quaternion.identity;
