@@ -5,7 +5,7 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: the online match through the Photon stand-in.</summary>
+/// <summary>The online match through the Photon stand-in.</summary>
 public class OnlineTests
 {
     static Player[] Players() => Object.FindObjectsOfType(typeof(Player)).Cast<Player>().ToArray();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Store scene (jobs 2 to 9), through the example's commands as a player types them.</summary>
+/// <summary>The Store scene, through the example's commands as a player types them.</summary>
 public class StoreTests
 {
     // A fresh save with these prefs, the store loaded and its first frame run (Start reads the money).
